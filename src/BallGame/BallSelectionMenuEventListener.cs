@@ -28,6 +28,7 @@ namespace BallGame
         private void OnEnable()
         {
             GemCount.text = UserPrefs.TotalGems.ToString();
+            ballPrice.text = Constants.BallPriceInGems.ToString();
             ResetStatus();
         }
 
@@ -103,6 +104,14 @@ namespace BallGame
 
         public void OnUnlockBallWithGems()
         {
+            if (!UserPrefs.BallsUnlockArray[sc.btnIndex] && UserPrefs.TotalGems >= Constants.BallPriceInGems)
+            {
+                UserPrefs.TotalGems -= Constants.BallPriceInGems;
+                UserPrefs.BallsUnlockArray[sc.btnIndex] = true;
+                UserPrefs.Save();
+                GemCount.text = UserPrefs.TotalGems.ToString();
+                ResetStatus();
+            }
         }
 
         public void OnUnlockByInapp()

@@ -146,6 +146,8 @@ namespace BallGame
 
         public void SwitchControl()
         {
+            controlType = controlType % 3 + 1;
+            ChangeControls();
         }
 
         /// <summary>

@@ -53,14 +53,14 @@ namespace BallGame
                                 int _randPath = Random.Range(0,2);
                                 if (_randPath == 0)
                                 {
-                                    // With 3 lanes, +2 and |j-2| both move to a different lane:
-                                    // index 0 goes to 2, index 2 goes to 0, index 1 goes to 0 or
-                                    // 1.
+                                    // With 3 lanes, +2 and +1 both move to a different lane:
+                                    // index 0 goes to 2 or 1, index 1 to 0 or 2, index 2 to 1 or
+                                    // 0.
                                     j = (j + 2) % rows[i].circles.Length;
                                 }
                                 else if (_randPath == 1)
                                 {
-                                    j = (Mathf.Abs(j-2)) % rows[i].circles.Length;
+                                    j = (j + 1) % rows[i].circles.Length;
                                 }
 
                                 pos = new Vector3((j - 1) * ProgressionManager.instance.player.posXBound, 0f, 0f);

@@ -1,0 +1,9 @@
+namespace BallGame
+{
+    public enum SpriteColor
+    {
+        Green,
+        Yellow,
+        Purple
+    }
+}
