@@ -28,6 +28,8 @@ public static class UserPrefs
     public static float LatestGameSpeed;
     public static int PlayerColor;
 
+    // Loaded on first use: ProgressionManager.Start and the menus' OnEnable read these before the
+    // main menu's Start calls Load.
     static UserPrefs()
     {
         Load();

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using BallGame;
@@ -31,6 +32,7 @@ public abstract class GameTest : IDisposable
     {
         if (saved != "") File.WriteAllText(prefsFile, saved.Replace(' ', '\n'));
         PlayerLoop.Reset();
+        // What a program start does to the saved data and UserPrefs.
         PlayerPrefs.Reload();
         UserPrefs.Load();
         UserPrefs.isGameStart = true;
@@ -62,6 +64,23 @@ public abstract class GameTest : IDisposable
     }
 
     protected string Screen() => Play("show");
+
+    // Runs the start as a program of its own on the same saved data; returns what it printed.
+    protected string RunProgram(string input)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true
+        };
+        start.Environment["BALLGAME_PREFS"] = prefsFile;
+        using Process program = Process.Start(start);
+        program.StandardInput.Write(input);
+        program.StandardInput.Close();
+        string printed = program.StandardOutput.ReadToEnd();
+        program.WaitForExit();
+        return printed;
+    }
 
     // Waits in steps of 0.1 s, at most 10 s, until the text is printed; returns all that was.
     protected string WaitFor(string text)

@@ -325,11 +325,15 @@ public class JobTests : GameTest
     public void SavedData_SurvivesRestart()
     {
         LaunchToMenu("TotalGems=25");
-        Play("tap Settings", "tap Sound", "tap SettingsBack", "tap Balls", "drag -200", "wait 1", "tap UnlockWithGems", "tap BallPlay");
-        LaunchToMenu();
-        Assert.Equal((5, true, 1, false, true), (UserPrefs.TotalGems, UserPrefs.BallsUnlockArray[1], UserPrefs.currentBall, UserPrefs.isSound, UserPrefs.isTutorialShown));
-        string menu = Screen();
-        Assert.Contains("MainMenu/TotalGems: \"5\"", menu);
-        Assert.Contains("BallImages/Ball2", menu);
+        AppStore.RecordPurchase(Constants.NoAdsProductId);
+        Play("tap NoAds", "tap Settings", "tap Sound", "tap SettingsBack", "tap Balls", "drag -200", "wait 1", "tap UnlockWithGems", "tap BallPlay");
+        string printed = RunProgram("wait 5\nshow\ntap Balls\nwait 1\nshow\ntap BallPlay\nshow\n");
+        Assert.Contains("MainMenu/TotalGems: \"5\"", printed);
+        Assert.Contains("BallImages/Ball2", printed);
+        Assert.DoesNotContain("MainMenu/NoAds", printed);
+        Assert.Contains("ballNumber: \"2/4\"", printed);
+        Assert.Contains("HUD/HudHeader/Lives", printed);
+        Assert.DoesNotContain("TutorialPanel", printed);
+        Assert.DoesNotContain("Sound:", printed);
     }
 }
