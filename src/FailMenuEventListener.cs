@@ -39,6 +39,7 @@ public class FailMenuEventListener : MonoBehaviour
             GetComponent<AudioSource>().enabled = false;
         }
 
+        disabledRevive.gameObject.SetActive(false);
         // The first revive is free by video when an ad is available and the latest score at least
         // matches the best score or half the previous one; otherwise it costs 1 gem. The second
         // costs 3 gems and the third is refused.

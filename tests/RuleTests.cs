@@ -28,6 +28,7 @@ public class RuleTests : GameTest
         Assert.Equal("video False, gems True cost 3 ReviveActive, refused False, canRevive True", Offer(2, true, 10, 0, 3));
         Assert.Equal("video False, gems True cost 3 ReviveDisabled, refused False, canRevive False", Offer(2, true, 10, 0, 2));
         Assert.Equal("video False, gems False cost 0 ReviveDisabled, refused True, canRevive False", Offer(3, true, 10, 0, 9));
+        Assert.EndsWith("refused False, canRevive True", Offer(1, true, 10, 0, 0));
     }
 
     [Fact]
@@ -56,6 +57,11 @@ public class RuleTests : GameTest
             Play("wait 3.2");
         }
         Assert.True(ProgressionManager.instance.isGamePlay);
+        // One part back of two: the block is still out and takes no new launch.
+        gems.Launch(0);
+        gems.Reset();
+        gems.Launch(2);
+        Assert.DoesNotContain("Gem at (104", Play("wait 0.5", "show"));
         ProgressionManager.instance.hurdleSpawner.allHurdles[0].Launch();
         WaitFor("Sound: SHATTER");
         Assert.Equal("TotalGems=6", Saved("TotalGems"));

@@ -25,7 +25,7 @@ namespace BallGame
         public Button tw;
         void Start()
         {
-            // Loads the saved data once, before any UserPrefs value is shown.
+            // Loads the saved data again; UserPrefs loads itself on first use, before OnEnable.
             UserPrefs.Load();
             Score.text = UserPrefs.LatestScore.ToString();
             HighestScore.text = UserPrefs.highestScore.ToString();
@@ -110,8 +110,8 @@ namespace BallGame
         {
             if (UserPrefs.isTutorialShown)
             {
-                // Blocks repeat taps during the 1s start animation; the flag is never cleared
-                // here.
+                tutorialCloseButton.onClick.RemoveListener(OnClickPlayButton);
+                // Blocks repeat taps during the 1s start animation; StartGameWithDelay clears it.
                 if (isPlayBtnPressed)
                 {
                     return;
@@ -128,9 +128,7 @@ namespace BallGame
                 UserPrefs.isTutorialShown = true;
                 UserPrefs.Save();
                 tutorialPanel.SetActive(true);
-                // The listener is added on every tutorial opening, so later close taps can call
-                // the same handler several times. OnClickHint adds a separate handler the same
-                // way.
+                // Each handler removes itself from the close button once it has run.
                 tutorialCloseButton.onClick.AddListener(OnClickPlayButton);
             }
         }
@@ -159,6 +157,7 @@ namespace BallGame
         {
             yield return new WaitForSeconds(1f);
             ProgressionManager.instance.StartGame();
+            isPlayBtnPressed = false;
             this.gameObject.SetActive(false);
         }
 
@@ -171,6 +170,7 @@ namespace BallGame
 
         public void OnClickTutorialCloseButton()
         {
+            tutorialCloseButton.onClick.RemoveListener(OnClickTutorialCloseButton);
             SingeltonClass<SoundManager>.Instance.PlaySound(SoundManager.SoundState.SWITCHSCREEN);
             tutorialPanel.SetActive(false);
         }

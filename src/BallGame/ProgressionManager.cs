@@ -458,6 +458,12 @@ namespace BallGame
             player.myImage.GetComponent<Image>().enabled = true;
             player.trail.enabled = true;
             failPopup.gameObject.SetActive(false);
+            leftLives = totalLives;
+            livesText.text = leftLives.ToString() + "/" + totalLives.ToString();
+            for (int i = 0; i < Lives.Length; i++)
+            {
+                Lives[i].sprite = LiveHeart;
+            }
 
             Time.timeScale = 1f;
             isGamePlay = true;

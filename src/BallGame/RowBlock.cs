@@ -65,8 +65,10 @@ namespace BallGame
 
                                 pos = new Vector3((j - 1) * ProgressionManager.instance.player.posXBound, 0f, 0f);
                                 rows[i].circles[j].GetComponent<Circle>().Launch(pos, staticHurdles[rand], false);
+                                noOfParts += 2;
                                 break;
                             }
+                            continue;
 
                         }
                         else
@@ -83,8 +85,7 @@ namespace BallGame
                         }
 
                     rows[i].circles[j].GetComponent<Circle>().myImage.enabled = true;
-                    // Counts only launched parts, so gem rows add one, since break skips the
-                    // loop's count for the hurdle.
+                    // Counts only launched parts; gem rows count their two before break.
                     noOfParts++;
                     
                    }
