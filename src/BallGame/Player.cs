@@ -251,10 +251,9 @@ namespace BallGame
             mySprites = ProgressionManager.instance.GetNewPlayerSprite(_color);
             myImage.sprite = mySprites.image[0];
             spriteColor = mySprites.color;
-            ParticleSystem.ColorOverLifetimeModule glowSameColorModule = glowSameColor.colorOverLifetime;
             // ColorOverLifetimeModule is a struct that writes through to the particle system, so
             // setting its colour takes effect without assigning it back.
-            glowSameColorModule = glowSameColor.colorOverLifetime;
+            ParticleSystem.ColorOverLifetimeModule glowSameColorModule = glowSameColor.colorOverLifetime;
 
             switch (spriteColor)
             {

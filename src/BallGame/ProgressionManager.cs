@@ -129,20 +129,20 @@ namespace BallGame
         public void ShatterPlayer()
         {
             SingeltonClass<SoundManager>.Instance.PlaySound(SoundManager.SoundState.SHATTER);
-            player.myImage.GetComponent<Image>().enabled = false;
+            player.myImage.enabled = false;
             if (player.spriteColor == SpriteColor.Green)
             {
-                GameObject go = (GameObject)Instantiate(player.GreenShatter, player.transform);
+                GameObject go = Instantiate(player.GreenShatter, player.transform);
                 go.GetComponent<RectTransform>().localScale = new Vector3(2f,2f,1f);
             }
             else if (player.spriteColor == SpriteColor.Yellow)
             {
-                GameObject go = (GameObject)Instantiate(player.YellowShatter, player.transform);
+                GameObject go = Instantiate(player.YellowShatter, player.transform);
                 go.GetComponent<RectTransform>().localScale = new Vector3(2f, 2f, 1f);
             }
             else if (player.spriteColor == SpriteColor.Purple)
             {
-                GameObject go = (GameObject)Instantiate(player.PurpleShatter, player.transform);
+                GameObject go = Instantiate(player.PurpleShatter, player.transform);
                 go.GetComponent<RectTransform>().localScale = new Vector3(2f, 2f, 1f);
             }
         }
@@ -227,7 +227,7 @@ namespace BallGame
                     UserPrefs.previousScore = UserPrefs.LatestScore;
 
                     canSpawnHurdles = false;
-                    HUD.gameObject.SetActive(false);
+                    HUD.SetActive(false);
                     SingeltonClass<GameManager>.Instance.gamestate = GameState.MAINMENU;
                     menuManager.MainMenu.SetActive(true);
                     UserPrefs.PlayerColor = 0;
@@ -254,7 +254,7 @@ namespace BallGame
                     SingeltonClass<SoundManager>.Instance.GetComponent<AudioSource>().volume = 1;
                     canSpawnHurdles = true;
 
-                    HUD.gameObject.SetActive(true);
+                    HUD.SetActive(true);
                     playerIndex = UserPrefs.currentBall;
                     player.ChangeSprite(SpriteColor.Green);
                     failPopup.SetActive(false);
@@ -280,7 +280,7 @@ namespace BallGame
         {
             SingeltonClass<SoundManager>.Instance.GetComponent<AudioSource>().volume = 1;
             canSpawnHurdles = true;
-            HUD.gameObject.SetActive(true);
+            HUD.SetActive(true);
             Header.SetActive(true);
             SingeltonClass<GameManager>.Instance.gamestate = GameState.GAMEPLAY;
 
@@ -455,9 +455,9 @@ namespace BallGame
         public void RevivePlayer()
         {
 
-            player.myImage.GetComponent<Image>().enabled = true;
+            player.myImage.enabled = true;
             player.trail.enabled = true;
-            failPopup.gameObject.SetActive(false);
+            failPopup.SetActive(false);
             leftLives = totalLives;
             livesText.text = leftLives.ToString() + "/" + totalLives.ToString();
             for (int i = 0; i < Lives.Length; i++)

@@ -66,7 +66,7 @@ public class Slidercontroller : MonoBehaviour
         // spacing) to the other end. With 4 buttons 200 apart, it moves 800.
         for(int i=0;i < BallsArray.Length; i++)
         {
-            RepositionDistance[i] = center.GetComponent<RectTransform>().position.x - BallsArray[i].GetComponent<RectTransform>().position.x;
+            RepositionDistance[i] = center.position.x - BallsArray[i].GetComponent<RectTransform>().position.x;
             distanceFromCenter[i] = Mathf.Abs(RepositionDistance[i]);
 
             // The 500 limit is a fixed world-space value, so it must stay wider than half the
@@ -109,7 +109,7 @@ public class Slidercontroller : MonoBehaviour
             // being chosen.
             if (UserPrefs.BallsUnlockArray[btnIndex])
             {
-                UserPrefs.currentBall = (int)(btnIndex);
+                UserPrefs.currentBall = btnIndex;
             }
         }
     }
