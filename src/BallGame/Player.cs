@@ -43,9 +43,8 @@ namespace BallGame
         // Start is called before the first frame update
         void Start()
         {
-            // Index 1 is the centre lane; lanePositions is indexed by the Lane value, so its order
-            // must match the enum.
-            targetPos = lanePositions[1];
+            // lanePositions is indexed by the Lane value, so its order must match the enum.
+            targetPos = lanePositions[(int)Lane.center];
             StartCoroutine(FaceAnimationsRoutine());
         }
 
@@ -76,7 +75,7 @@ namespace BallGame
         {
             myLane = Lane.center;
             prevLane = Lane.center;
-            targetPos = lanePositions[1];
+            targetPos = lanePositions[(int)Lane.center];
             transform.position = targetPos;
             acc = 0;
             speed = 0;

@@ -47,7 +47,7 @@ namespace BallGame
 
         float timer = 0.0f;
 
-        public int leftLives = 3;
+        public int leftLives = totalLives;
 
         void Awake()
         {
