@@ -80,12 +80,12 @@ namespace BallGame
                         // full width.
                         int index = Random.Range(0, 3);
 
-                        int temp = index - previousColorIndex;
-                        if (temp < 0)
+                        int laneJump = index - previousColorIndex;
+                        if (laneJump < 0)
                         {
-                            temp = temp * -1;
+                            laneJump = laneJump * -1;
                         }
-                        if (temp == 2)
+                        if (laneJump == 2)
                         {
                             index = 1;
                         }

@@ -415,22 +415,22 @@ namespace BallGame
         {
             // Falls back to the first entry when no colour matches; on several matches the last
             // wins.
-            int rand = 0;
+            int matchIndex = 0;
             for(int i = 0; i < obstacleBalls.Length; i++)
             {
                
                 if (_color == obstacleBalls[i].color)
                 {
-                    rand = i;
+                    matchIndex = i;
                 }
                 
             }
-            return obstacleBalls[rand].image;
+            return obstacleBalls[matchIndex].image;
         }
 
         public AnimatedSprites GetNewPlayerSprite(SpriteColor _color)
         {
-            int rand = 0;
+            int matchIndex = 0;
             // Sprite sets are chosen by playerIndex, so it must be set before ChangeSprite is
             // called.
             for (int j = 0; j < playerSprites[playerIndex].colorGroup.Length; j++)
@@ -438,11 +438,11 @@ namespace BallGame
 
                 if (_color == playerSprites[playerIndex].colorGroup[j].color)
                 {
-                    rand = j;
+                    matchIndex = j;
                 }
                 
             }
-            return playerSprites[playerIndex].colorGroup[rand];
+            return playerSprites[playerIndex].colorGroup[matchIndex];
         }
 
         public void OnClickBack()
