@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules and branches that the jobs rest on.
+/// The rules and branches that play rests on.
 /// </summary>
 public class RuleTests : GameTest
 {

@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/JOBS.md, played from the start.
+/// One test for each thing a player does, played from the start.
 /// </summary>
-public class JobTests : GameTest
+public class PlayTests : GameTest
 {
     static HurdleSpawner Spawner => ProgressionManager.instance.hurdleSpawner;
     static float PlayerX => ProgressionManager.instance.player.transform.position.x;
